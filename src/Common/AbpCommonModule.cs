@@ -1,0 +1,8 @@
+using Volo.Abp.Modularity;
+
+namespace IxvoLio.Abp.Common
+{
+    public class AbpCommonModule : AbpModule
+    {
+    }
+}
